@@ -27,8 +27,8 @@ namespace PrisaVel
 
                 sFilename = Path.Combine(sDllFolder, Path.GetFileNameWithoutExtension(sDllFilename) + ".log");
                 // CodeBase is a file: URI, so this strips the prefix that Path.GetDirectoryName
-                // leaves behind.
-                sFilename = sFilename.Replace(@"file:\", ""); //handle link/UNC
+                // leaves behind: "file:\" on Windows, "file:" before the rooted path under Mono.
+                sFilename = sFilename.Replace(@"file:\", "").Replace("file:", ""); //handle link/UNC
             }
 
             return LogServer.ClientLogServer.SetLogLevel(eLogLevel);
