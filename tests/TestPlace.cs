@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using SylaRio;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 

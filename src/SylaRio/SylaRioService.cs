@@ -26,7 +26,8 @@ namespace SylaRio
             ImportFunctions.LoadSettings(ref m_Application, ref m_aFolders);
 
             PrisaVel.Log.m_sLogServer_IP = m_Application.sLogServer_IP;
-            int.TryParse(m_Application.sLogServer_Port, out PrisaVel.Log.m_nLogServer_Port);
+            int nPort;
+            if (int.TryParse(m_Application.sLogServer_Port, out nPort)) PrisaVel.Log.m_nLogServer_Port = nPort;
             PrisaVel.Log.m_sLogServer_Name = m_Application.sLogServer_Name;
             PrisaVel.Log.m_sApplication = "SylaRio";
             PrisaVel.Log.SetLogLevel(m_Application.eLogServer_Level);
