@@ -101,18 +101,21 @@ namespace SylaRio.Tests
         }
 
         [Fact]
-        public void SimpleWatcher_WithOcrBuildAndDeleteOff_OnlyImports()
+        public void SimpleWatcher_WithOcrBuildAndDeleteOff_OnlyImports_AlsoSameNamesFromSubfolders()
         {
             string sDatabase = TestPlace.NewDatabase();
             FolderData Data = TestPlace.Folder(eWatcherType.Simple, TestPlace.NewFolder("simple"), "*.*", sDatabase);
+            Data.bSubDir = true;
             File.WriteAllText(Path.Combine(Data.sWatchFolder, "a.pdf"), "pdf");
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(Data.sWatchFolder, "sub")).FullName, "a.pdf"), "pdf");
             FolderHandler Handler = NewHandler();
 
             Assert.True(Handler.HandleFolder(Data));
             XElement oItem = TestPlace.FindItem(sDatabase, @"\a.pdf");
             Assert.Equal("false", (string)oItem.Attribute("Ocred"));
             Assert.Equal("false", (string)oItem.Attribute("Built"));
-            Assert.Single(Directory.GetFiles(Handler.m_sWorkingFolder, "a.pdf", SearchOption.AllDirectories));
+            Assert.Equal(2, Directory.GetFiles(Handler.m_sWorkingFolder, "a*.pdf", SearchOption.AllDirectories).Length);
+            Assert.Empty(Directory.GetFiles(Data.sWatchFolder, "*", SearchOption.AllDirectories));
         }
 
         [Fact]

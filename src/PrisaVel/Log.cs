@@ -13,6 +13,7 @@ namespace PrisaVel
         public static string m_sUser = "";
 
         static string sFilename = "";
+        static readonly object m_Lock = new object();
         static int nSizeCounter = 0;
 
         //Sets the loglevel of this application
@@ -47,9 +48,8 @@ namespace PrisaVel
             bool bRes;
             try
             {
-                // The lock is taken on the filename string, so all writers that share that path
-                // string are serialised through this one lock.
-                lock (sFilename)
+                // All writers are serialised through this one lock.
+                lock (m_Lock)
                 {
                     // An empty server IP means logging goes to the local file; otherwise every
                     // message is sent to the log server, and the size limit does not apply.
@@ -84,10 +84,10 @@ namespace PrisaVel
                         }
 
                         // Each line is written as "date;type;user;\"message\"". User and message
-                        // are HTML-encoded, and newlines in the message are turned into spaces so
+                        // are HTML-encoded, and line endings in the message are turned into spaces so
                         // every entry stays on one line.
                         string sLogMessage = DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss") + ";" + MessageType.ToString() + ";" +
-                                             HttpUtility.HtmlEncode(sUser) + ";\"" + HttpUtility.HtmlEncode(sMessage.Replace("\n", " ")) + "\"" + "\r\n";
+                                             HttpUtility.HtmlEncode(sUser) + ";\"" + HttpUtility.HtmlEncode(sMessage.Replace("\r\n", " ").Replace("\n", " ")) + "\"" + "\r\n";
                         File.AppendAllText(sFilename, sLogMessage);
 
                         bRes = true;

@@ -35,10 +35,13 @@ namespace SylaRio
                         PrisaVel.Log.WriteLog(LogServer.eLogType.Error, "FolderHandler::Init not called!");
                         return false;
                     }
-                    if (!m_Alchemy.CheckAlchemy(true))
+                    lock (m_Lock)
                     {
-                        PrisaVel.Log.WriteLog(LogServer.eLogType.Error, "Alchemy not valid: " + m_Alchemy.GetError());
-                        return false;
+                        if (!m_Alchemy.CheckAlchemy(true))
+                        {
+                            PrisaVel.Log.WriteLog(LogServer.eLogType.Error, "Alchemy not valid: " + m_Alchemy.GetError());
+                            return false;
+                        }
                     }
 
                     bool bTempFolderCreated = false;
@@ -64,6 +67,11 @@ namespace SylaRio
 
                     } while (nCount < 10);
 
+                    if (!bTempFolderCreated)
+                    {
+                        PrisaVel.Log.WriteLog(LogServer.eLogType.Error, "Error creating temp folder in working folder: " + m_sWorkingFolder);
+                        return false;
+                    }
                 }
                 else
                 {
@@ -78,6 +86,13 @@ namespace SylaRio
                     {
 
                         string sNewFile = System.IO.Path.Combine(sTempFolder, System.IO.Path.GetFileName(sFile));
+
+                        int nCnt = 0;
+                        while (System.IO.File.Exists(sNewFile))
+                        {
+                            nCnt++;
+                            sNewFile = System.IO.Path.Combine(sTempFolder, System.IO.Path.GetFileNameWithoutExtension(sFile) + "(" + nCnt.ToString() + ")" + System.IO.Path.GetExtension(sFile));
+                        }
 
                         PrisaVel.Log.WriteLog(LogServer.eLogType.Debug, "Move file: " + sFile + " -> " + sNewFile);
                         System.IO.File.Move(sFile, sNewFile);
@@ -224,7 +239,7 @@ namespace SylaRio
 
                 PrisaVel.Log.WriteLog(LogServer.eLogType.Debug, "Start SimpleType for File: " + sFile);
 
-                lock (m_Alchemy)
+                lock (m_Lock)
                 {
 
                     int nID = -1;
@@ -384,30 +399,33 @@ namespace SylaRio
 
                 System.Array.Resize(ref aCommands, nCommands);
                 bool bSuccess = true;
-                foreach (CommandFile.stCommand Command in aCommands)
+                lock (m_Lock)
                 {
-                    switch (Command.Action)
+                    foreach (CommandFile.stCommand Command in aCommands)
                     {
-                        case CommandFile.ActionType.Import:
-                            if (!HandleImport(Command, sSourceFolder, sTempFolder))
+                        switch (Command.Action)
+                        {
+                            case CommandFile.ActionType.Import:
+                                if (!HandleImport(Command, sSourceFolder, sTempFolder))
+                                    bSuccess = false;
+                                break;
+                            case CommandFile.ActionType.Build:
+                                if (!HandleBuild(Command)) 
+                                    bSuccess = false;
+                                break;
+                            case CommandFile.ActionType.Purge:
+                                if (!HandlePurge(Command))
+                                    bSuccess = false;
+                                break;
+                            case CommandFile.ActionType.Update:
+                                if (!HandleUpdate(Command))
+                                    bSuccess = false;
+                                break;
+                            default:
                                 bSuccess = false;
-                            break;
-                        case CommandFile.ActionType.Build:
-                            if (!HandleBuild(Command)) 
-                                bSuccess = false;
-                            break;
-                        case CommandFile.ActionType.Purge:
-                            if (!HandlePurge(Command))
-                                bSuccess = false;
-                            break;
-                        case CommandFile.ActionType.Update:
-                            if (!HandleUpdate(Command))
-                                bSuccess = false;
-                            break;
-                        default:
-                            bSuccess = false;
-                            PrisaVel.Log.WriteLog(LogServer.eLogType.Warning, "Invalid command in commandfile: " + sFile);
-                            break;
+                                PrisaVel.Log.WriteLog(LogServer.eLogType.Warning, "Invalid command in commandfile: " + sFile);
+                                break;
+                        }
                     }
                 }
 
@@ -648,7 +666,7 @@ namespace SylaRio
                     if (!m_Alchemy.PutFieldValue(ref oItem, field.sName, field.sValue))
                     {
                         PrisaVel.Log.WriteLog(LogServer.eLogType.Error, m_Alchemy.GetError() + " Database: " + Command.sDatabase + " Item ID: " + nID);
-
+                        bSuccess = false;
                     }
                 }
 
