@@ -18,8 +18,8 @@ namespace SylaRio
 
             foreach (BelsaFen.ApplicationID nEnumValue in Enum.GetValues(typeof(BelsaFen.ApplicationID)))
             {
-                // Application ID 12 is left out of the list.
-                if ((int)nEnumValue != 12)
+                // LAST_ITEM is not an application, so it is left out of the list.
+                if (nEnumValue != BelsaFen.ApplicationID.LAST_ITEM)
                 {
                     ListViewItem nListViewItemApplication = lvApplications.Items.Add(BelsaFen.TalmenexLicense.GetAppName(nEnumValue));
                     // The numeric ID is stored as text in Tag so ShowLicenseInfo can parse it back
