@@ -211,8 +211,8 @@ namespace CommandFile
         {
             bool bRes;
             int nIndex, nNewIndex;
-            XmlNode nFileNode;
-            XmlNodeList nNodes;
+            XmlNode oFileNode;
+            XmlNodeList oNodes;
 
             try
             {
@@ -220,19 +220,19 @@ namespace CommandFile
                 nNewIndex = 0;
                 for (nIndex = 0; nIndex < FilesNode.ChildNodes.Count; nIndex++)
                 {
-                    nFileNode = FilesNode.ChildNodes[nIndex];
+                    oFileNode = FilesNode.ChildNodes[nIndex];
                     // The element name is compared case-insensitively.
-                    if (nFileNode.Name.ToLower() != "file") continue;
+                    if (oFileNode.Name.ToLower() != "file") continue;
 
                     aFiles[nNewIndex].sFilename = "";
-                    nNodes = nFileNode.SelectNodes("Filename");
-                    if ((nNodes == null) || (nNodes.Count == 0))
+                    oNodes = oFileNode.SelectNodes("Filename");
+                    if ((oNodes == null) || (oNodes.Count == 0))
                     {
                         aFiles[nNewIndex].sFilename = "";
                     }
                     else
                     {
-                        foreach (XmlNode n in nNodes)
+                        foreach (XmlNode n in oNodes)
                         {
                             aFiles[nNewIndex].sFilename = GetXmlValue(n.InnerXml);
                             break;
@@ -241,14 +241,14 @@ namespace CommandFile
 
                     // ItemID is -1 when it is missing or empty; text that is not a number throws,
                     // and the whole Files block fails.
-                    nNodes = nFileNode.SelectNodes("ItemID");
-                    if ((nNodes == null) || (nNodes.Count == 0))
+                    oNodes = oFileNode.SelectNodes("ItemID");
+                    if ((oNodes == null) || (oNodes.Count == 0))
                     {
                         aFiles[nNewIndex].nItemID = -1;
                     }
                     else
                     {
-                        foreach (XmlNode n in nNodes)
+                        foreach (XmlNode n in oNodes)
                         {
                             if (string.IsNullOrEmpty(GetXmlValue(n.InnerXml))) 
                             { 
@@ -260,66 +260,66 @@ namespace CommandFile
                         }
                     }
 
-                    nNodes = nFileNode.SelectNodes("DeleteFile");
-                    if ((nNodes == null) || (nNodes.Count == 0))
+                    oNodes = oFileNode.SelectNodes("DeleteFile");
+                    if ((oNodes == null) || (oNodes.Count == 0))
                     {
                         aFiles[nNewIndex].bDeleteFile = bDeleteFiles;
                     }
                     else
                     {
-                        foreach (XmlNode n in nNodes)
+                        foreach (XmlNode n in oNodes)
                         {
                             aFiles[nNewIndex].bDeleteFile = bool.Parse(GetXmlValue(n.InnerXml));
                             break;
                         }
                     }
 
-                    nNodes = nFileNode.SelectNodes("MoveFile");
-                    if ((nNodes == null) || (nNodes.Count == 0))
+                    oNodes = oFileNode.SelectNodes("MoveFile");
+                    if ((oNodes == null) || (oNodes.Count == 0))
                     {
                         aFiles[nNewIndex].bMoveFile = bMoveFiles;
                     }
                     else
                     {
-                        foreach (XmlNode n in nNodes)
+                        foreach (XmlNode n in oNodes)
                         {
                             aFiles[nNewIndex].bMoveFile = bool.Parse(GetXmlValue(n.InnerXml));
                             break;
                         }
                     }
 
-                    nNodes = nFileNode.SelectNodes("OcrFile");
-                    if ((nNodes == null) || (nNodes.Count == 0))
+                    oNodes = oFileNode.SelectNodes("OcrFile");
+                    if ((oNodes == null) || (oNodes.Count == 0))
                     {
                         aFiles[nNewIndex].bOcrFile = bOcrFiles;
                     }
                     else
                     {
-                        foreach (XmlNode n in nNodes)
+                        foreach (XmlNode n in oNodes)
                         {
                             aFiles[nNewIndex].bOcrFile = bool.Parse(GetXmlValue(n.InnerXml));
                             break;
                         }
                     }
 
-                    nNodes = nFileNode.SelectNodes("Fields/Field");
-                    if ((nNodes == null) || (nNodes.Count == 0))
+                    oNodes = oFileNode.SelectNodes("Fields/Field");
+                    if ((oNodes == null) || (oNodes.Count == 0))
                     {
                         aFiles[nNewIndex].aFields = new stField[0];
                     }
                     else
                     {
-                        XmlNode nFieldNode;
+                        XmlNode oFieldNode;
 
-                        aFiles[nNewIndex].aFields = new stField[nNodes.Count];
-                        for (int nFieldIndex = 0; nFieldIndex < nNodes.Count; nFieldIndex++)
+                        aFiles[nNewIndex].aFields = new stField[oNodes.Count];
+                        for (int nFieldIndex = 0; nFieldIndex < oNodes.Count; nFieldIndex++)
                         {
-                            nFieldNode = nNodes[nFieldIndex];
+                            oFieldNode = oNodes[nFieldIndex];
 
                             // Every Field must have a FieldName attribute; without one, this
                             // throws and the Files block fails.
-                            aFiles[nNewIndex].aFields[nFieldIndex].sName = GetXmlValue(nFieldNode.Attributes["FieldName"].InnerXml);
-                            aFiles[nNewIndex].aFields[nFieldIndex].sValue = GetXmlValue(nFieldNode.InnerXml);
+                            aFiles[nNewIndex].aFields[nFieldIndex].sName = GetXmlValue(oFieldNode.Attributes["FieldName"].InnerXml);
+                            aFiles[nNewIndex].aFields[nFieldIndex].sValue = GetXmlValue(oFieldNode.InnerXml);
                         }
                     }
                     nNewIndex++;

@@ -69,8 +69,8 @@ namespace PrisaVel
                             //Move if file is too big
                             if (File.Exists(sFilename) == true)
                             {
-                                FileInfo nFileInfo = new FileInfo(sFilename);
-                                if (nFileInfo.Length > 10 * 1024 * 1024)
+                                FileInfo oFileInfo = new FileInfo(sFilename);
+                                if (oFileInfo.Length > 10 * 1024 * 1024)
                                 {
                                     if (File.Exists(sFilename + ".bak") == true) File.Delete(sFilename + ".bak");
                                     File.Move(sFilename, sFilename + ".bak");

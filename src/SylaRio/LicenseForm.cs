@@ -16,15 +16,15 @@ namespace SylaRio
             lvApplications.Columns.Add("Applicaties", -2);
             lvApplications.Items.Clear();
 
-            foreach (BelsaFen.ApplicationID nEnumValue in Enum.GetValues(typeof(BelsaFen.ApplicationID)))
+            foreach (BelsaFen.ApplicationID eApplication in Enum.GetValues(typeof(BelsaFen.ApplicationID)))
             {
                 // LAST_ITEM is not an application, so it is left out of the list.
-                if (nEnumValue != BelsaFen.ApplicationID.LAST_ITEM)
+                if (eApplication != BelsaFen.ApplicationID.LAST_ITEM)
                 {
-                    ListViewItem nListViewItemApplication = lvApplications.Items.Add(BelsaFen.TalmenexLicense.GetAppName(nEnumValue));
+                    ListViewItem oListViewItemApplication = lvApplications.Items.Add(BelsaFen.TalmenexLicense.GetAppName(eApplication));
                     // The numeric ID is stored as text in Tag so ShowLicenseInfo can parse it back
                     // and look up the license state for that row.
-                    nListViewItemApplication.Tag = ((int)nEnumValue).ToString();
+                    oListViewItemApplication.Tag = ((int)eApplication).ToString();
                 }
             }
             // Width is set to -2 again after the items are added so the column fits the longest

@@ -19,10 +19,10 @@ namespace SylaRio
             // arguments, or with no recognised switch, the process runs as a Windows service.
             if (args.Length > 0)
             {
-                foreach (string nArg in args)
+                foreach (string sArg in args)
                 {
                     // The switches are matched case-insensitively, so "/I" and "/i" both install.
-                    if (nArg.ToLower() == "/i")
+                    if (sArg.ToLower() == "/i")
                     {
                         TransactedInstaller ti = new TransactedInstaller();
                         MyServiceInstaller mi = new MyServiceInstaller();
@@ -51,14 +51,14 @@ namespace SylaRio
                             // The Description value is written straight into the service's
                             // registry key after installation. Failures are ignored, so a missing
                             // key or no write access still reports the install as done.
-                            Microsoft.Win32.RegistryKey nRegKey =
+                            Microsoft.Win32.RegistryKey oRegKey =
                                 Microsoft.Win32.Registry.LocalMachine.OpenSubKey(
                                     @"System\CurrentControlSet\Services\SylaRio", true);
                             // The description text is kept in code, so it must be changed here if
                             // the service's purpose changes.
-                            nRegKey.SetValue("Description",
+                            oRegKey.SetValue("Description",
                                 "Service to look in Windows folders to add files to Alchemy databases.");
-                            nRegKey.Close();
+                            oRegKey.Close();
                         }
                         catch
                         {
@@ -68,7 +68,7 @@ namespace SylaRio
                         return;
                     }
 
-                    if (nArg.ToLower() == "/u")
+                    if (sArg.ToLower() == "/u")
                     {
                         TransactedInstaller ti = new TransactedInstaller();
                         MyServiceInstaller mi = new MyServiceInstaller();
@@ -93,18 +93,18 @@ namespace SylaRio
                         EventViewer.EventLogger.LogEvent("Service is uninstalled", EventLogEntryType.Information);
                         return;
                     }
-                    if (nArg.ToLower() == "/r")
+                    if (sArg.ToLower() == "/r")
                     {
                         try
                         {
                             // The name "SylaRio" here and in the registry path must match the
                             // name the installer registers.
-                            ServiceController nService = new ServiceController();
-                            nService.ServiceName = "SylaRio";
+                            ServiceController oService = new ServiceController();
+                            oService.ServiceName = "SylaRio";
                             // Start and Stop only send the request and do not wait for the service
                             // to reach the new state, so "started" or "stopped" in the log means
                             // the request was accepted.
-                            nService.Start();
+                            oService.Start();
                             EventViewer.EventLogger.LogEvent("SylaRio service started", EventLogEntryType.Information);
                         }
                         catch (Exception oExc)
@@ -114,13 +114,13 @@ namespace SylaRio
                         }
                         return;
                     }
-                    if (nArg.ToLower() == "/s")
+                    if (sArg.ToLower() == "/s")
                     {
                         try
                         {
-                            ServiceController nService = new ServiceController();
-                            nService.ServiceName = "SylaRio";
-                            nService.Stop();
+                            ServiceController oService = new ServiceController();
+                            oService.ServiceName = "SylaRio";
+                            oService.Stop();
                             EventViewer.EventLogger.LogEvent("SylaRio service stopped", EventLogEntryType.Information);
                         }
                         catch (Exception oExc)
@@ -130,18 +130,18 @@ namespace SylaRio
                         }
                         return;
                     }
-                    if (nArg.ToLower() == "/setup")
+                    if (sArg.ToLower() == "/setup")
                     {
                         // Visual styles must be enabled before the first form is created, or the
                         // settings dialog draws with classic controls.
                         Application.EnableVisualStyles();
                         Application.DoEvents();
-                        SettingsForm nDialogSettings = new SettingsForm();
-                        nDialogSettings.ShowDialog();
+                        SettingsForm oDialogSettings = new SettingsForm();
+                        oDialogSettings.ShowDialog();
                         return;
                     }
 
-                    if (nArg.ToLower() == "/?")
+                    if (sArg.ToLower() == "/?")
                     {
                         MessageBox.Show(null, "SylaRio options:\n\n" +
                                               "Usage: SylaRio.exe [/?|/i|/u|/r|/s|/setup]\n\n" +

@@ -141,9 +141,9 @@ namespace SylaRio
 
         private void btnLicense_Click(object sender, EventArgs e)
         {
-            using (LicenseForm nDialogLicense = new LicenseForm())
+            using (LicenseForm oDialogLicense = new LicenseForm())
             {
-                nDialogLicense.ShowDialog(this);
+                oDialogLicense.ShowDialog(this);
             }
         }
 
