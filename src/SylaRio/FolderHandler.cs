@@ -127,8 +127,8 @@ namespace SylaRio
                         try
                         {
                             System.Threading.Thread.Sleep(100);
-                            string[] f = System.IO.Directory.GetFiles(sTempFolder, "*.*", System.IO.SearchOption.TopDirectoryOnly);
-                            if (f != null && f.Length == 0)
+                            string[] aTempFiles = System.IO.Directory.GetFiles(sTempFolder, "*.*", System.IO.SearchOption.TopDirectoryOnly);
+                            if (aTempFiles != null && aTempFiles.Length == 0)
                                 System.IO.Directory.Delete(sTempFolder, false);
                         }
                         catch (Exception e)
